@@ -123,7 +123,7 @@ public class SpriteButtonFrameMap : SpriteButton
     }
 
     // в Completion вызывается
-    public void ShowStars(Action _after_stars)
+    public void ShowStars(Action _after_stars = null)
     {
         System.Collections.Generic.List<Transform> _transforms = new System.Collections.Generic.List<Transform>();
 
