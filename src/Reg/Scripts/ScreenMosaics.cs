@@ -19,6 +19,7 @@ public class ScreenMosaics : ScreenGame {
     private const int TilesInSet = 10;
     private const int CoinsPerStar = 10;
     private SpriteButton[,] Cells;
+    private bool[,] Covered;
     private int OfferColor, Left, Mistakes, Hints, Combo, ComboMax;
     private bool Hammer, Finished;
 
@@ -28,9 +29,6 @@ public class ScreenMosaics : ScreenGame {
         LoadLevel();
         SetTiles();
         CreateCells();
-        foreach (SpriteButtonBuff b in Buffs) {
-            b.Go();
-        }
         Bottle.onComplete = () => {
             foreach (SpriteButtonBuff b in Buffs) {
                 b.ChargeBoost();
@@ -39,6 +37,13 @@ public class ScreenMosaics : ScreenGame {
         base.Start();
         GameTimer.Run();
         NextTile();
+    }
+
+    protected override void AfterShow() {
+        foreach (SpriteButtonBuff b in Buffs) {
+            b.Go();
+        }
+        base.AfterShow();
     }
 
     // картинка уровня: строки через '/', цифра - цвет клетки, 0 - нет клетки
@@ -59,6 +64,7 @@ public class ScreenMosaics : ScreenGame {
 
     private void CreateCells() {
         Cells = new SpriteButton[Reg.Matrix_X, Reg.Matrix_Y];
+        Covered = new bool[Reg.Matrix_X, Reg.Matrix_Y];
         Left = Mistakes = Hints = Combo = ComboMax = 0;
         Hammer = Finished = false;
         Cell.gameObject.SetActive(false);
@@ -89,22 +95,18 @@ public class ScreenMosaics : ScreenGame {
         c.GetSprite.sprite = imagesCells[color];
         c.GetSprite.color = Palette()[color] * (_covered ? new Color(0.5f, 0.5f, 0.5f) : Color.white);
         c.GetComponentInChildren<TextMesh>().text = _covered ? color.ToString() : string.Empty;
-        c.GetComponent<Collider2D>().enabled = _covered;
+        Covered[_i, _j] = _covered;
     }
 
     private Color[] Palette() {
         return (int)Reg.Tileset.y == 2 ? Var.ColorsB : (int)Reg.Tileset.y == 3 ? Var.ColorsD : Var.Colors;
     }
 
-    private bool IsCovered(int _i, int _j) {
-        return Cells[_i, _j] != null && Cells[_i, _j].GetComponent<Collider2D>().enabled;
-    }
-
     private List<Vector2> CoveredCells(int _color) {
         List<Vector2> list = new List<Vector2>();
         for (int i = 0; i < Reg.Matrix_X; i++) {
             for (int j = 0; j < Reg.Matrix_Y; j++) {
-                if (IsCovered(i, j) && (_color == 0 || Reg.Matrix[i, j] == _color)) {
+                if (Covered[i, j] && (_color == 0 || Reg.Matrix[i, j] == _color)) {
                     list.Add(new Vector2(i, j));
                 }
             }
@@ -129,7 +131,7 @@ public class ScreenMosaics : ScreenGame {
         string[] ij = _cell.Split(' ');
         int i = int.Parse(ij[0]);
         int j = int.Parse(ij[1]);
-        if (Finished || !IsCovered(i, j)) {
+        if (Finished || !Covered[i, j]) {
             return;
         }
         if (Hammer) {
@@ -222,7 +224,7 @@ public class ScreenMosaics : ScreenGame {
         for (int i = 0; i < Reg.Matrix_X; i++) {
             for (int j = 0; j < Reg.Matrix_Y; j++) {
                 if (Cells[i, j] != null) {
-                    Cover(i, j, IsCovered(i, j));
+                    Cover(i, j, Covered[i, j]);
                 }
             }
         }
