@@ -37,6 +37,16 @@ public class HostSession
 		string[] w = line.Trim().Split(' ', 3);
 		string cmd = w[0], name = w.Length > 1 ? w[1] : "", rest = w.Length > 2 ? w[2] : "";
 		string note = null;
+		try { note = Do(cmd, name, rest, line); }
+		catch (Exception e) { Debug.LogException(e); }
+		if (cmd == "quit") return "";
+		Settle();
+		return (note != null ? note + "\n" : "") + Show();
+	}
+
+	string Do(string cmd, string name, string rest, string line)
+	{
+		string note = null;
 		switch (cmd)
 		{
 			case "click": note = Click(name); break;
@@ -48,11 +58,10 @@ public class HostSession
 			case "focus": Runtime.SetFocus(name != "off"); break;
 			case "wait": for (int i = 0, n = (int)(float.Parse(name, CultureInfo.InvariantCulture) / Runtime.FrameTime); i < n; i++) Runtime.Frame(); break;
 			case "show": case "": break;
-			case "quit": Application.Quit(); return "";
+			case "quit": Application.Quit(); break;
 			default: note = "unknown command: " + cmd; break;
 		}
-		Settle();
-		return (note != null ? note + "\n" : "") + Show();
+		return note;
 	}
 
 	public void Settle()

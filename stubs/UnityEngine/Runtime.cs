@@ -122,6 +122,7 @@ namespace UnityEngine
 					foreach (var e in l) nl.Add(Remap(e, map));
 					return nl;
 				case Events.UnityEventBase ev: return ev.CloneWith(o => (Object)Remap(o, map));
+				case EventSystems.EventTrigger.Entry e: return new EventSystems.EventTrigger.Entry { eventID = e.eventID, callback = (EventSystems.EventTrigger.TriggerEvent)Remap(e.callback, map) };
 				default: return v;
 			}
 		}
@@ -263,7 +264,7 @@ namespace UnityEngine
 				if (co.done || !co.owner || !co.owner.gameObject.activeInHierarchy) { co.done = true; coroutines.Remove(co); continue; }
 				if (Ready(co)) Step(co);
 			}
-			LeanTween.Tick(Time.deltaTime);
+			try { LeanTween.Tick(Time.deltaTime); } catch (Exception e) { Debug.LogException(e); }
 			foreach (var d in destroyLater.ToArray()) if (d.at <= Time.time) { destroyLater.Remove(d); destroyNow.Add(d.obj); }
 			Flush();
 			Input.down.Clear();
