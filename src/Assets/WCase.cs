@@ -32,7 +32,7 @@ public class WCase : WBase
 
     public void ShowDesc(int _id)
     {
-        Desc.GetComponentInChildren<Text>().text = Loc.GetString("ITEM_" + _id);
+        Desc.GetComponentInChildren<Text>(true).text = Loc.GetString("ITEM_" + _id);
         Desc.SetActive(true);
         OnUpdate += DragDesc;
     }
