@@ -29,6 +29,9 @@ public sealed class Game
 
 	public dynamic Find(string name) => session.Find(name);
 
+	// A component (by class name) of the object Find finds.
+	public dynamic Component(string name, string type) => Find(name).GetComponent(game.GetType(type) ?? engine.GetType(type));
+
 	// A static field or property of a game class (Reg.LevelMax ...).
 	public dynamic Static(string type, string member)
 	{
@@ -36,6 +39,9 @@ public sealed class Game
 		var f = t.GetField(member, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
 		return f != null ? f.GetValue(null) : t.GetProperty(member, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
 	}
+
+	// Calls a static method of a game class (GameTimer.GetTime ...).
+	public dynamic Call(string type, string method, params object[] args) => game.GetType(type).GetMethod(method).Invoke(null, args);
 
 	public int Errors => (int)Static("UnityEngine.Debug", "ErrorCount");
 

@@ -39,3 +39,24 @@ public class LevelTests
 		return n;
 	}
 }
+
+public class LevelRulesTests
+{
+	[Fact]
+	public void StarsComeFromMistakesAndOnlyTheNewestLevelMovesOn()
+	{
+		var g = Play.NewOnMap();
+		Assert.Contains("Task1: Every tile in place", g.Win(1));
+		g.CloseSummary();
+		Assert.Equal(3, g.ActiveChildren("frame_level_1/Stars"));
+		Assert.Equal(2, (int)g.Static("Reg", "LevelMax"));
+
+		g.Win(1, mistakes: 2);
+		Assert.NotNull(g.Find("Star1"));
+		Assert.Null(g.Find("Star2"));
+		g.CloseSummary();
+		Assert.Equal(3, g.ActiveChildren("frame_level_1/Stars"));
+		Assert.Equal(2, (int)g.Static("Reg", "LevelMax"));
+		Assert.Equal(0, g.Errors);
+	}
+}
