@@ -78,7 +78,7 @@ public static partial class Scenes
 		var bottle = Sprite("Bottle", root.transform, 5, -2.5f).gameObject.AddComponent<ButtonRunMG>();
 		var mini = Go("Mini1010", root.transform);
 		var game = mini.AddComponent<Mini1010>();
-		var mcell = Button<SpriteButton>("Cell", mini.transform, -1.8f, 1.8f, null, 0);
+		var mcell = Button<SpriteButton>("Cell", mini.transform, -1.8f, 1.8f);
 		mcell.parent = mini;
 		var close = Button<SpriteButton>("MiniClose", mini.transform, 2.4f, 2.2f, "Close");
 		close.parent = mini;

@@ -42,6 +42,9 @@ public class ScreenMosaics : ScreenGame {
     protected override void AfterShow() {
         foreach (SpriteButtonBuff b in Buffs) {
             b.Go();
+            if (Reg.ExpertMode) {
+                b.Recharge();
+            }
         }
         base.AfterShow();
     }
