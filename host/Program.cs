@@ -124,7 +124,8 @@ public class HostSession
 	public string Show()
 	{
 		var sb = new StringBuilder();
-		foreach (var t in Objects())
+		var shown = SceneManager.GetActiveScene(); // the screen on top; the one it left stays loaded behind it
+		foreach (var t in Objects().Where(t => t.gameObject.scene == shown))
 		{
 			string text = t.GetComponent<TextMesh>() is TextMesh tm && t.GetComponent<MeshRenderer>() is MeshRenderer mr && mr.enabled ? tm.text
 				: t.GetComponent<Text>() is Text ui && ui.enabled ? ui.text : null;
