@@ -18,7 +18,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 	public class MeshRenderer : Renderer { }
 	public class ParticleSystemRenderer : Renderer { }
@@ -76,7 +75,6 @@ namespace UnityEngine
 		public float orthographicSize = 3.84f;
 		public bool orthographic = true;
 		public float aspect => (float)Screen.width / Screen.height;
-		public static Camera main;
 		public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
 		public Vector3 ViewportToWorldPoint(Vector3 v)
 			=> transform.position + new Vector3((v.x - 0.5f) * 2f * orthographicSize * aspect, (v.y - 0.5f) * 2f * orthographicSize, v.z);
@@ -86,8 +84,8 @@ namespace UnityEngine
 	public class AudioListener : Behaviour { }
 	public class AudioSource : Behaviour
 	{
-		public float volume = 1f, pitch = 1f;
-		public bool loop, mute;
+		public float volume = 1f;
+		public bool loop;
 		public AudioClip clip;
 		public bool isPlaying { get; private set; }
 		bool paused;

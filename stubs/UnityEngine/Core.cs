@@ -12,13 +12,11 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 
 	public static class Debug
 	{
 		public static int ErrorCount;
 		public static void Log(object m) => Console.Error.WriteLine(m);
-		public static void LogWarning(object m) => Console.Error.WriteLine("warning: " + m);
 		public static void LogError(object m) { ErrorCount++; Console.Error.WriteLine("error: " + m); }
 		public static void LogException(Exception e) { ErrorCount++; Console.Error.WriteLine("exception: " + e); }
 	}
@@ -66,7 +64,6 @@ namespace UnityEngine
 			if (t > 0f) Runtime.destroyLater.Add((Time.time + t, obj));
 			else Runtime.destroyNow.Add(obj);
 		}
-		public static void DestroyImmediate(Object obj) => Runtime.DestroyObject(obj);
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -131,7 +128,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Walk(includeInactive).OfType<T>().ToArray();
 		public void GetComponentsInChildren<T>(List<T> result) => GetComponentsInChildren(false, result);
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(Walk(includeInactive).OfType<T>()); }
-		public T GetComponentInParent<T>() { for (var t = transform; t != null; t = t.parent) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; } return default; }
 
 		// Depth first, this object first; inactive objects only when asked.
 		internal IEnumerable<Component> Walk(bool includeInactive)
@@ -176,7 +172,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 		public void GetComponentsInChildren<T>(List<T> result) => go.GetComponentsInChildren(result);
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => go.GetComponentsInChildren(includeInactive, result);
-		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 		public void SendMessage(string methodName) => go.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
 	}
@@ -191,10 +186,7 @@ namespace UnityEngine
 
 		public Transform parent { get => parent_; set => SetParent(value, true); }
 		public Transform root => parent_ == null ? this : parent_.root;
-		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-		public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
 
 		public void SetParent(Transform p, bool worldPositionStays = true)
 		{
@@ -239,7 +231,6 @@ namespace UnityEngine
 			float a = -eulerAngles.z * MathF.PI / 180f, c = MathF.Cos(a), n = MathF.Sin(a);
 			return new Vector3(Div(d.x * c - d.y * n, s.x), Div(d.x * n + d.y * c, s.y), Div(d.z, s.z));
 		}
-		public void Rotate(Vector3 e) => localEulerAngles += e;
 	}
 
 	public class RectTransform : Transform
@@ -279,9 +270,6 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) => Runtime.invokes.Add(new Runtime.Invocation { owner = this, method = methodName, at = Time.time + time, rate = -1 });
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Runtime.invokes.Add(new Runtime.Invocation { owner = this, method = methodName, at = Time.time + time, rate = repeatRate });
-		public void CancelInvoke() => Runtime.invokes.RemoveAll(i => i.owner == this);
-		public void CancelInvoke(string methodName) => Runtime.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		public bool IsInvoking(string methodName) => Runtime.invokes.Any(i => i.owner == this && i.method == methodName);
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -291,6 +279,5 @@ namespace UnityEngine
 			Runtime.Step(co);
 			return co;
 		}
-		public void StopAllCoroutines() { foreach (var c in Runtime.coroutines) if (c.owner == this) c.done = true; }
 	}
 }

@@ -45,7 +45,6 @@ namespace UnityEngine
 	public struct Quaternion
 	{
 		public float z;
-		public static Quaternion identity => new Quaternion();
 	}
 
 	public struct Color

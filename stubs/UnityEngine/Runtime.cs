@@ -240,7 +240,6 @@ namespace UnityEngine
 			Time.unscaledDeltaTime = FrameTime;
 			Time.deltaTime = FrameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.unscaledTime += FrameTime;
 			Time.frameCount++;
 			SceneManager.ProcessOps();
 			for (int pass = 0; pass < 10; pass++)
@@ -316,7 +315,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
-		public static float unscaledTime { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale = 1f;
 	}
@@ -438,7 +436,6 @@ namespace UnityEngine.SceneManagement
 
 		public static Scene GetActiveScene() => new Scene(active);
 		public static bool SetActiveScene(Scene s) { if (!s.isLoaded) return false; active = s.d; return true; }
-		public static int sceneCount => loaded.Count - 1;
 		public static Scene GetSceneByName(string name) => new Scene(loaded.FirstOrDefault(s => s.name == name));
 
 		public static void LoadScene(string name)

@@ -19,7 +19,6 @@ namespace UnityEngine.Events
 		internal List<PersistentCall> persistent = new List<PersistentCall>();
 		public void AddPersistent(Object target, string method) => persistent.Add(new PersistentCall { target = target, method = method });
 		public void AddPersistent(Object target, string method, object arg) => persistent.Add(new PersistentCall { target = target, method = method, arg = arg, hasArg = true });
-		public int GetPersistentEventCount() => persistent.Count;
 
 		internal UnityEventBase CloneWith(Func<Object, Object> remap)
 		{
@@ -49,7 +48,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction a) => calls.Add(a);
-		public void RemoveListener(UnityAction a) => calls.Remove(a);
 		public void RemoveAllListeners() => calls.Clear();
 		public void Invoke() { InvokePersistent(null, false); foreach (var a in calls.ToArray()) a(); }
 	}
@@ -58,7 +56,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> a) => calls.Add(a);
-		public void RemoveListener(UnityAction<T0> a) => calls.Remove(a);
 		public void RemoveAllListeners() => calls.Clear();
 		public void Invoke(T0 v) { InvokePersistent(v, true); foreach (var a in calls.ToArray()) a(v); }
 	}
@@ -199,7 +196,6 @@ namespace UnityEngine.UI
 		public Graphic placeholder;
 		string m_text = "";
 		public string text { get => m_text; set { value = value ?? ""; if (m_text == value) return; m_text = value; if (textComponent != null) textComponent.text = value; if (placeholder != null) placeholder.enabled = value.Length == 0; onValueChanged.Invoke(value); } }
-		public bool isFocused { get; private set; }
-		public void ActivateInputField() => isFocused = true;
+		public void ActivateInputField() { }
 	}
 }
