@@ -1,5 +1,3 @@
-using System.Text.RegularExpressions;
-
 public class OfficeTests
 {
 	// A saved profile: level results, coins and upgrades; level 1 took 1:15.
@@ -13,11 +11,7 @@ public class OfficeTests
 		return new Game(dir);
 	}
 
-	static dynamic Comp(Game g, string name, string type)
-	{
-		var go = g.Find(name);
-		return go.GetComponent(((object)go).GetType().Assembly.GetType("UnityEngine." + type));
-	}
+	static dynamic Comp(Game g, string name, string type) => g.Component(name, "UnityEngine." + type);
 
 	[Fact]
 	public void FreePlayOpensPassedLevelsAndTicksAWonOne()
@@ -34,12 +28,7 @@ public class OfficeTests
 		Assert.Contains("LabelPages: 2/5", g.Do("click ButtonClose", "click ArrowRight"));
 		Assert.Contains("LabelPages: 1/5", g.Do("click ArrowLeft"));
 		Assert.False(Comp(g, "level_0/tick", "SpriteRenderer").enabled);
-		o = g.Do("click level_0");
-		for (int n = 0; n < 20 && !o.Contains("WindowSummary"); n++)
-		{
-			var k = Regex.Match(o, @"Offer/num: (\d)").Groups[1].Value;
-			o = g.Do("click " + Regex.Match(o, @"(cell_\d+_\d+)/num: " + k).Groups[1].Value);
-		}
+		g.Solve(g.Do("click level_0"));
 		o = g.Do("click ButtonClose");
 		Assert.DoesNotContain("ScreenMosaics", o);
 		Assert.True(Comp(g, "level_0/tick", "SpriteRenderer").enabled);
