@@ -28,6 +28,7 @@ public class Achievement {
 			| Mathf.Clamp(_data.undos, 0, 63) << 19 | Mathf.Clamp(_data.wilds, 0, 63) << 25;
 	}
 
+	// счётчики для кубков; магазин считает их при открытии
 	public static void GetGlobalData() {
 		Passed = NoHints = Perfect = Stars = 0;
 		for (int i = 0; Reg.LevelData != null && i < Reg.LevelData.Length; i++) {
@@ -43,17 +44,14 @@ public class Achievement {
 	}
 
 	public static bool IsLevelsWithoutHint(int _count) {
-		GetGlobalData();
 		return NoHints >= _count;
 	}
 
 	public static bool IsSkipLevels(int _count) {
-		GetGlobalData();
 		return Passed >= _count;
 	}
 
 	public static bool IsPerfectLevels(int _count) {
-		GetGlobalData();
 		return Perfect >= _count;
 	}
 
@@ -62,7 +60,6 @@ public class Achievement {
 	}
 
 	public static bool IsStars() {
-		GetGlobalData();
 		return Stars >= Reg.LevelsTotal * 3;
 	}
 
@@ -81,17 +78,14 @@ public class Achievement {
 	}
 
 	public static string GetHintsString(int _count) {
-		GetGlobalData();
 		return Count(NoHints, _count);
 	}
 
 	public static string GetSkipString(int _count) {
-		GetGlobalData();
 		return Count(Passed, _count);
 	}
 
 	public static string GetPerfectString(int _count) {
-		GetGlobalData();
 		return Count(Perfect, _count);
 	}
 
@@ -100,7 +94,6 @@ public class Achievement {
 	}
 
 	public static string GetStarsString() {
-		GetGlobalData();
 		return Count(Stars, Reg.LevelsTotal * 3);
 	}
 
