@@ -8,11 +8,7 @@ public class MenuTests
 	}
 
 	// A component of a shown object, by the engine stand-in's type name.
-	static dynamic Get(Game g, string name, string type)
-	{
-		var go = g.Find(name);
-		return go.GetComponent(((object)go).GetType().Assembly.GetType("UnityEngine." + type));
-	}
+	static dynamic Get(Game g, string name, string type) => g.Component(name, "UnityEngine." + type);
 
 	static string Save(Game g, int i) => File.ReadAllText(Path.Combine(g.Dir, $"save{i}.sav"));
 

@@ -148,7 +148,7 @@ namespace UnityEngine
 			if (obj == null) return;
 			if (obj is GameObject go)
 			{
-				var all = go.transform.root == go.transform || true ? go.Walk(true).ToList() : null;
+				var all = go.Walk(true).ToList();
 				foreach (var mb in all.OfType<MonoBehaviour>()) if (mb.awoken) Call(mb, "OnDestroy");
 				foreach (var c in all) { c.destroyed = true; c.gameObject.destroyed = true; }
 				go.destroyed = true;
