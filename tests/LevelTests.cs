@@ -27,7 +27,7 @@ public class LevelTests
 		Assert.Equal(2, (int)g.Static("Reg", "LevelMax"));
 		Assert.Null(g.Find("frame_level_2/Stars"));
 
-		for (int level = 2; level <= 6; level++) { g.Win(level); shown = g.CloseSummary(); }
+		for (int level = 2; level <= 6; level++) { g.Win(level, level == 6 ? 2 : 0); shown = g.CloseSummary(); } // one star ends the chapter too
 		Assert.Contains("PanelTop/Title: Chapter 2:", shown);
 		Assert.Equal(0, g.Errors);
 	}

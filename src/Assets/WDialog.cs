@@ -72,7 +72,7 @@ public class WDialog : MonoBehaviour
                     string[] _pos2 = _pos[1].Split('.');
                     int.TryParse(_pos2[0], out ind_ch);
                 }
-                if (ind_ch-- < 0)
+                if (--ind_ch < 0)
                 {
                     ind_ch = 0;
                 }
@@ -110,9 +110,11 @@ public class WDialog : MonoBehaviour
         }
         //выводим по два первых персонажа
         CharsD[CharsI[0]].SetActive(true);
-        CharsD[CharsI[1]].SetActive(true);
+        if (CharsI.Count > 1)
+            CharsD[CharsI[1]].SetActive(true);
         PartsD[CharsI[0]][0].gameObject.SetActive(true);
-        PartsD[CharsI[1]][0].gameObject.SetActive(true);
+        if (CharsI.Count > 1)
+            PartsD[CharsI[1]][0].gameObject.SetActive(true);
     }
 
     void NextReply()
@@ -122,7 +124,7 @@ public class WDialog : MonoBehaviour
         if (num_reply < texts.Count)
         {
             string[] _pos = texts[num_reply].Split('(', ')');
-            string[] _pos2 = _pos[1].Split('.');
+            string[] _pos2 = _pos.Length == 1 ? new[] { "2", "0" } : _pos[1].Split('.');
 
             int ind_ch;
             int.TryParse(_pos2[0], out ind_ch);
@@ -130,14 +132,14 @@ public class WDialog : MonoBehaviour
             int ind_pt;
             int.TryParse(_pos2[1], out ind_pt);
 
-            if (ind_ch-- < 0)
+            if (--ind_ch < 0)
             {
                 ind_ch = 0;
             }
             int ind_pt_rev;
             if (ind_ch == CharsI[0])
             {
-                ind_pt_rev = CharsI[1];
+                ind_pt_rev = CharsI.Count > 1 ? CharsI[1] : ind_ch;
             }
             else
             {
@@ -145,7 +147,8 @@ public class WDialog : MonoBehaviour
             }
 
             SelectChar(ind_ch, ind_pt, true);
-            SelectChar(ind_pt_rev, 0, false);
+            if (ind_pt_rev != ind_ch)
+                SelectChar(ind_pt_rev, 0, false);
 
             Reply.text = _pos[_pos.Length - 1];
             

@@ -457,7 +457,7 @@ public class Tween : MonoBehaviour
 	}
 
 	public static void DelayRepeat(float _delay, Action _repeat) {
-		LeanTween.delayedCall(_delay, _repeat).setOnComplete(()=>DelayRepeat(_delay, _repeat));
+		LeanTween.delayedCall(_delay, ()=>{_repeat(); DelayRepeat(_delay, _repeat);});
 	}
 
 	public static void cancel(int _id) {

@@ -64,7 +64,7 @@ public class WUpgradePopup : WBase
 		}
 		else {
 			Images [IdCurr].sprite = Reg.CachedDecorIcons [numItem - 5];
-			Images [IdNext].SetNativeSize ();
+			Images [IdCurr].SetNativeSize ();
 		}
 
 		if (isBuff ? price == -1 : Reg.Upgrades [numItem] == 1) {

@@ -27,6 +27,7 @@ public class ScreenOffice : ScreenBase {
     }
 
 	private void Animate(){
+		Tween.cancel(siluet);
 		siluet.SetActive(false);
 		siluet.transform.position = new Vector3(-6f, 1.5f);
 		Tween.alphaBrute(siluet, 0f, 1f, 1f, 3f, LeanTweenType.linear, LeanTweenType.once).setOnStart(() => {

@@ -153,8 +153,8 @@ public class SpriteButtonFrameMap : SpriteButton
 
             _descr = Tween.scale(_star.gameObject, new Vector3(0.5f, 0.5f, 1), 1f, 1.5f + 0.5f * p, LeanTweenType.easeOutElastic, LeanTweenType.once).setOnStart(delegate { _star.gameObject.SetActive(true); }).setOnComplete(delegate { ScreenMapTiles.Self.ChangeColorInShowGroup(_star.GetComponent<Renderer>(), new Color(1, 1, 1, 1)); });
 
-            if (_after_stars != null && p == _transforms.Count - 2)
-                _descr.setOnComplete(_after_stars);
+            if (_after_stars != null && p == _transforms.Count - 1)
+                _descr.setOnComplete(delegate { ScreenMapTiles.Self.ChangeColorInShowGroup(_star.GetComponent<Renderer>(), new Color(1, 1, 1, 1)); _after_stars(); });
         }
     }
 

@@ -294,7 +294,7 @@ public class InSceneShop : MonoBehaviour
     {
         int _count = 0;
 
-        for (int i = 4; i < Reg.Upgrades.Length; i++) _count += Reg.Upgrades[i];
+        for (int i = NumBuffs; i < Reg.Upgrades.Length; i++) _count += Reg.Upgrades[i];
         return _count;
     }
 
@@ -302,7 +302,7 @@ public class InSceneShop : MonoBehaviour
     {
         int _count = 0;
 
-        for (int j = 0; j < 4; j++) _count += Reg.Upgrades[j];
+        for (int j = 0; j < NumBuffs; j++) _count += Reg.Upgrades[j];
         return _count;
     }
 
@@ -336,12 +336,12 @@ public class InSceneShop : MonoBehaviour
             {
                 if (Input.GetKeyDown(KeyCode.KeypadPlus))
                 {
-                    Reg.Coins.x = (Reg.Coins.x < 99000f) ? Reg.Coins.x + 10000f : 99000f;
+                    Reg.Coins.x = (Reg.Coins.x < 89000f) ? Reg.Coins.x + 10000f : 99000f;
                     UpdateAll();
                 }
                 else if (Input.GetKeyDown(KeyCode.KeypadMinus))
                 {
-                    Reg.Coins.x = (Reg.Coins.x > 1000f) ? Reg.Coins.x - 10000f : 0f;
+                    Reg.Coins.x = (Reg.Coins.x > 10000f) ? Reg.Coins.x - 10000f : 0f;
                     UpdateAll();
                 }
             }

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// Слайдер для настроек.
 /// </summary>
-public class SliderHandler : MonoBehaviour, IPointerUpHandler
+public class SliderHandler : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
 	public void OnPointerDown(PointerEventData ed)
 	{
