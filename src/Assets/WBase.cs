@@ -160,8 +160,8 @@ public class WBase : MonoBehaviour
 
     void ShowWindow(GameObject _window, CanvasGroup _cg)
     {
-        float t_alpha = 1.2f;        
-        float t_alpha1 = 0.2f;
+        float t_scale = 1.2f;        
+        float t_alpha = 0.2f;
         _cg.alpha = 0f;
 
         if (BeforeShow != null)
@@ -174,9 +174,9 @@ public class WBase : MonoBehaviour
 
             if (scaleStart != 1f)
             {
-                LeanTween.scale(window.gameObject, new Vector3(scaleFin, scaleFin), t_alpha).setEaseOutElastic();
+                LeanTween.scale(window.gameObject, new Vector3(scaleFin, scaleFin), t_scale).setEaseOutElastic();
             }
-            tween_alpha = LeanTween.value(_cg.alpha, 1f, t_alpha1).setEaseInOutSine().setOnUpdate(delegate (float value)
+            tween_alpha = LeanTween.value(_cg.alpha, 1f, t_alpha).setEaseInOutSine().setOnUpdate(delegate (float value)
             {
                 SetAlpha(_cg, value);
             }).setOnComplete(delegate ()
@@ -195,7 +195,7 @@ public class WBase : MonoBehaviour
     {
         float from = (_cg != null) ? _cg.alpha : 1f;
         float t_scale = 0.2f;
-        float t_alpha1 = 0.2f;
+        float t_alpha = 0.2f;
         
         ButtonsEnable(false);
         LeanTween.cancel(_window);
@@ -205,7 +205,7 @@ public class WBase : MonoBehaviour
             {
                 LeanTween.scale(window.gameObject, new Vector3(scaleStart, scaleStart), t_scale).setEaseInOutSine();
             }
-            LeanTween.value(from, 0f, t_alpha1).setEaseInOutSine().setOnUpdate(delegate (float value)
+            LeanTween.value(from, 0f, t_alpha).setEaseInOutSine().setOnUpdate(delegate (float value)
             {
                 SetAlpha(_cg, value);
 

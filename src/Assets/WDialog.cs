@@ -50,13 +50,13 @@ public class WDialog : MonoBehaviour
     void LoadDialog(int _num)
     {
         int num = 1; //номер реплики
-        bool continue_reading = false;
-        while (!continue_reading)
+        bool end_reading = false;
+        while (!end_reading)
         {
             string _reply = Loc.GetString("DIALOG_" + _num + "_" + (num++));
             if (_reply == string.Empty)
             {
-                continue_reading = true;
+                end_reading = true;
             }
             else
             {
@@ -213,10 +213,10 @@ public class WDialog : MonoBehaviour
             return;
         }
 
-        float shift = 0.85f + 0.05f * _value;
+        float scale = 0.85f + 0.05f * _value;
         float color = 0.9f + 0.1f * _value;
 
-        _char.transform.localScale = new Vector3(shift, shift, 1f);
+        _char.transform.localScale = new Vector3(scale, scale, 1f);
         Image[] all_imgs = _char.GetComponentsInChildren<Image>();
         foreach (Image img in all_imgs)
         {

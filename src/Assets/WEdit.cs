@@ -79,7 +79,7 @@ public class WEdit : WBase
 
     public void OnEditorUpdate()
     {
-        string all = "!@#$%^&*()_-+=\\/?<>{}[]| `~;:.,'\"";
+        string forbidden = "!@#$%^&*()_-+=\\/?<>{}[]| `~;:.,'\"";
         string new_text = Editor.text;
         if (GetLength(new_text) > 300)
         {
@@ -89,7 +89,7 @@ public class WEdit : WBase
         for (int i = 0; i < new_text.Length; i++)
         {
             string sym = new_text.Substring(i, 1);
-            if (all.IndexOf(sym) != -1)
+            if (forbidden.IndexOf(sym) != -1)
             {                
                 new_text = new_text.Substring(0, i);
             }

@@ -112,13 +112,13 @@ public class Reg : MonoBehaviour {
 	public static bool GetCurrentPlayerData() { //PlayerNum and PlayerName searchig
 		Saver.InitializeDefault();
 
-		int st_level_max = 0;
+		int id_max = 0;
 		for (int i = 0; i < 6; i++) {
 			if (File.Exists(Path.Combine(Saver.MySavingPath, SaveFileName + i + ".sav"))) {
 				SaveData data = Saver.Load<SaveData>(SaveFileName + i);
 				if (data != null)
-					if (data.ID >= st_level_max) {
-						st_level_max = data.ID;
+					if (data.ID >= id_max) {
+						id_max = data.ID;
 						if (data != null)
 							PlayerNum = i;
 						if (data != null)

@@ -15,7 +15,7 @@ public class SpriteButtonBuff : SpriteButtonNew
 
 	int ProgressDark=4;	//tile for dark
 	int ProgressBar=5;	//tile for stretching with darkness
-	int ProgressLock=6;	//mask for KEK
+	int ProgressLock=6;	//mask for the lock
 	int CropValue;
 	bool charged;
 
@@ -101,11 +101,11 @@ public class SpriteButtonBuff : SpriteButtonNew
 			return;
 		}
 
-		int _kek=(int)(active_height-active_height*(_value+ChargeAdd));
+		int _crop=(int)(active_height-active_height*(_value+ChargeAdd));
 
-		if(_kek!=CropValue)
+		if(_crop!=CropValue)
 		{
-			CropValue=_kek;
+			CropValue=_crop;
 			Sprites[ProgressBar].sprite=Sprite.Create(Texture,new Rect(TRect.x,TRect.y,TRect.width,CropValue),new Vector2(0.5f,0));
 		}
 	}

@@ -317,15 +317,15 @@ public class InSceneShop : MonoBehaviour
         _particles.GetComponent<Renderer>().sortingOrder = _obj.sortingOrder + 2;
         Destroy(_particles.gameObject, _particles.main.duration * 10);
 
-        GameObject _totextpart = Instantiate(Award, Award.transform.parent);
+        GameObject _award = Instantiate(Award, Award.transform.parent);
 
-        Tween.SetAlpha(_totextpart, 0f);
-        Tween.rotate(_totextpart, Vector3.forward, -180f, 1f, 0f, LeanTweenType.linear, LeanTweenType.once);
-        Tween.alphaBrute(_totextpart, 0f, 0.4f, 0.5f, 0f, LeanTweenType.linear, LeanTweenType.once);
-        Tween.alphaBrute(_totextpart, 0.4f, 0f, 0.5f, 0.5f, LeanTweenType.linear, LeanTweenType.once);
+        Tween.SetAlpha(_award, 0f);
+        Tween.rotate(_award, Vector3.forward, -180f, 1f, 0f, LeanTweenType.linear, LeanTweenType.once);
+        Tween.alphaBrute(_award, 0f, 0.4f, 0.5f, 0f, LeanTweenType.linear, LeanTweenType.once);
+        Tween.alphaBrute(_award, 0.4f, 0f, 0.5f, 0.5f, LeanTweenType.linear, LeanTweenType.once);
 
-        _totextpart.transform.position = _obj.transform.position;
-        Destroy(_totextpart, 1f);
+        _award.transform.position = _obj.transform.position;
+        Destroy(_award, 1f);
     }
 
     private void OnCheater()
