@@ -119,10 +119,8 @@ public class Reg : MonoBehaviour {
 				if (data != null)
 					if (data.ID >= id_max) {
 						id_max = data.ID;
-						if (data != null)
-							PlayerNum = i;
-						if (data != null)
-							PlayerName = data.PlayerName;
+						PlayerNum = i;
+						PlayerName = data.PlayerName;
 					}
 			}
 		}
@@ -210,7 +208,7 @@ public class Reg : MonoBehaviour {
 	public static Color32 ToColor(int HexVal, byte _a = 255)
 	{
 		byte R = (byte)((HexVal >> 16) & 0xFF), G = (byte)((HexVal >> 8) & 0xFF), B = (byte)((HexVal) & 0xFF);
-		return new Color32((byte)R, (byte)G, (byte)B, _a);
+		return new Color32(R, G, B, _a);
 	}
 	public static Color32 ToColor32(byte _r, byte _g, byte _b, byte _a = 255) {
 		return new Color32(_r, _g, _b, _a);
@@ -284,8 +282,7 @@ public class Reg : MonoBehaviour {
 		eventData.position = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 		List<RaycastResult> results = new List<RaycastResult>();
 		if (EventSystem.current != null)
-			if (results != null)
-				EventSystem.current.RaycastAll(eventData, results);
+			EventSystem.current.RaycastAll(eventData, results);
 		return results.Count > 0;
 	}
 }

@@ -36,7 +36,7 @@ public class ScreenMain : ScreenBase {
         byte[] bytes = fr.ReadFileBin(Path.Combine(Application.streamingAssetsPath, "loc/logo.png"));
         Texture2D texture = new Texture2D(2,2,TextureFormat.ARGB32,false);
         texture.LoadImage(bytes);
-        texture.name = Path.GetFileNameWithoutExtension("logo");
+        texture.name = "logo";
         SpriteRenderer logo = GameObject.Find("game_logo").GetComponent<SpriteRenderer>();
         if (texture != null && logo != null){
             logo.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100);

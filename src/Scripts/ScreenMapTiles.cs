@@ -62,7 +62,6 @@ public class ScreenMapTiles : ScreenBase {
 
         // посадить землю
         string folder = Config.MapImages[0].path.Split('/')[1]; 
-        folder = Config.MapImages[0].path.Split('/')[1]; 
         foreach (ImportedObject g in Config.Grounds) {
             SpriteRenderer d = Instantiate(Dummy, Dummy.transform.parent);
             y = (g.y - 1) / 2;

@@ -181,9 +181,9 @@ public class InSceneShop : MonoBehaviour
     {
         for (int i = NumBuffs; i < Reg.Upgrades.Length; i++)
         {
-            if (Reg.Upgrades[i] == 0) return (int)Mathf.Floor((i - NumBuffs) / NumInQuad);
+            if (Reg.Upgrades[i] == 0) return (i - NumBuffs) / NumInQuad;
         }
-        return (int)Mathf.Floor((Reg.Upgrades.Length - NumBuffs - 1) / NumInQuad);
+        return (Reg.Upgrades.Length - NumBuffs - 1) / NumInQuad;
     }
 
     private void BuyBonus(int _num_buff)

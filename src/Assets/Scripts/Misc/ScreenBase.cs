@@ -28,7 +28,7 @@ public class ScreenBase : MonoBehaviour
     [SerializeField] protected bool BlendOnShow = true;
     [SerializeField] protected bool BlendOnHide = true;
     [SerializeField] protected bool UnloadAfterForward = true;
-    protected float BlendDuration = Reg.BlendDuration * 1f;
+    protected float BlendDuration = Reg.BlendDuration;
 
     protected virtual void Start()
     {
