@@ -360,9 +360,9 @@ public class InSceneShop : MonoBehaviour
 
         for (int i = 0; i < 5; i++)
         {
-            int _n = (Reg.Upgrades[i] < 2) ? Reg.Upgrades[i] + 1 : Reg.Upgrades[i];
+            int _n = (Reg.Upgrades[i] < NumBuffUpgrades) ? Reg.Upgrades[i] + 1 : Reg.Upgrades[i];
             int _price = Config.Upgrades[i].price[_n];
-            if (_price != 0 && _price <= Reg.Coins.x && Reg.Upgrades[i] < 2) _result = true;
+            if (_price != 0 && _price <= Reg.Coins.x && Reg.Upgrades[i] < NumBuffUpgrades) _result = true;
         }
 
         return _result;
